@@ -1,0 +1,7 @@
+namespace GARVEDOR.Model
+{
+    public class CMEXLayer
+    {
+        public string lname { get; set; }
+    }
+}
