@@ -227,12 +227,11 @@ namespace GARVEDOR.Dao
                              l += base.Save("cm.questionitem.in", Q);
                          }
                          // Success needs updated plus inserted rows to equal the total item count.
-                         // Any shortfall rolls back, and the method then returns the affected
-                         // count, not qno.
+                         // Any shortfall rolls back and returns 0; success returns qno.
                          if (l == q.QIs.Count())
                          {
                              base.Commit();
-                             return l;
+                             return q.qno;
                          }
                      }
                  }

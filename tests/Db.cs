@@ -33,9 +33,12 @@ namespace GARVEDOR.Dao.Tests
             }
         }
 
-        public static List<object[]> Rows(string sql, params object[] args)
+        /// <summary>
+        /// Each row of the query as its values joined by ':'.
+        /// </summary>
+        public static List<string> Rows(string sql, params object[] args)
         {
-            List<object[]> rows = new List<object[]>();
+            List<string> rows = new List<string>();
             using (MySqlConnection conn = new MySqlConnection(DaoFactory.Instance.DataSource.ConnectionString))
             using (MySqlCommand cmd = Command(conn, sql, args))
             using (MySqlDataReader reader = cmd.ExecuteReader())
@@ -44,7 +47,7 @@ namespace GARVEDOR.Dao.Tests
                 {
                     object[] row = new object[reader.FieldCount];
                     reader.GetValues(row);
-                    rows.Add(row);
+                    rows.Add(string.Join(":", row));
                 }
             }
             return rows;
