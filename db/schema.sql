@@ -25,6 +25,8 @@ create table cm (
   fgnocm bigint,
   infee int not null default 0,
   outfee int not null default 0,
+  sdate date,
+  edate date,
   uno bigint,
   uip varchar(45)
 );
@@ -102,6 +104,79 @@ create table ctpage (
   cpno bigint auto_increment primary key,
   ctno bigint not null,
   url varchar(500),
+  uno bigint,
+  uip varchar(45)
+);
+
+create table pccm (
+  pcno int not null,
+  cmno int not null,
+  primary key (pcno, cmno)
+);
+
+create table pay (
+  payno bigint auto_increment primary key,
+  ptype int not null,
+  userno int not null,
+  pstatus int not null default 0,
+  rstatus int not null default 0,
+  refunding int not null default 0,
+  orgamt int not null default 0,
+  isinmoney int not null default 0,
+  payamt int not null default 0,
+  isdvr int not null default 0,
+  uno bigint,
+  uip varchar(45)
+);
+
+create table payitem (
+  pino bigint auto_increment primary key,
+  payno bigint not null,
+  ptype int not null default 0,
+  pcno int,
+  itemno int not null,
+  userno int not null,
+  status int not null default 0,
+  ispc int not null default 0,
+  pstatus int not null default 0,
+  pcnt int not null default 0,
+  payamt int not null default 0,
+  payamtcash int not null default 0,
+  payamtcard int not null default 0,
+  orgamt int not null default 0,
+  isjoin int not null default 0,
+  uno bigint,
+  uip varchar(45)
+);
+
+create table lect (
+  lno bigint auto_increment primary key,
+  payno bigint not null,
+  cmno int not null,
+  userno int not null,
+  sdate date,
+  edate date,
+  uno bigint,
+  uip varchar(45)
+);
+
+create table paydvr (
+  payno bigint primary key,
+  addr varchar(500),
+  uno bigint,
+  uip varchar(45)
+);
+
+create table pagelog (
+  logno bigint auto_increment primary key,
+  logsite varchar(50),
+  userno bigint,
+  menuno int,
+  pno int,
+  loginfo text,
+  cdt datetime,
+  cno bigint,
+  udt datetime,
   uno bigint,
   uip varchar(45)
 );

@@ -463,6 +463,7 @@ namespace GARVEDOR.Dao
             // loop below skips repeats by comparing only with the previous row, so it creates one
             // Pay per pair only while this order holds.
             PCs = PCs.OrderBy(o => o.pcno).ThenBy(t => t.userno).ToList();
+            PIs = PIs.OrderBy(o => o.itemno).ThenBy(t => t.userno).ToList();
             List<CM> cmsp = new List<CM>();
             List<CM> cmsc = new List<CM>();
             if (PIs.Count() > 0)
@@ -523,9 +524,8 @@ namespace GARVEDOR.Dao
                 #region 일반
                 int cmno = 0;
                 userno = 0;
-                // Unlike PCs, this list is not sorted, so the previous-row check skips only
-                // repeats that sit next to each other. A repeated course and user pair that is not
-                // adjacent produces a second Pay.
+                // Sorted like PCs, so the previous-row check skips every repeat of a course and
+                // user pair.
                 foreach (PayItem pci in PIs)
                 {
                     if (cmno == pci.itemno && userno == pci.userno.Value)
