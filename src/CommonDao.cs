@@ -602,10 +602,10 @@ namespace GARVEDOR.Dao
             catch (Exception e)
             {
                 RollBack();
-                // This writes to sys.error after the rollback, outside the try. If it throws, the
-                // exception propagates before the log call.
-                base.Save("sys.error", new Hashtable() { { "err", e.StackTrace }, { "userno", pay.uno } });
                 Logger.TryError(e.Message, e);
+                // This writes to sys.error after the rollback and the log call, outside the try. If
+                // it throws, the exception propagates after the error is logged.
+                base.Save("sys.error", new Hashtable() { { "err", e.StackTrace }, { "userno", pay.uno } });
             }
             return 0;
         }
