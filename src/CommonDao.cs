@@ -262,13 +262,12 @@ namespace GARVEDOR.Dao
              base.Trans();
              try
              {
-                 CM p1 = new CM() { orgcmno = cmno };
-                 p1.uno = uno;
-                 p1.uip = uip;
-                 p1.tmno = tmno;
-                 p1.cname = cname;
-                 p1.ismaster = ismaster;
-                 CM p = p1;
+                 CM p = new CM() { orgcmno = cmno };
+                 p.uno = uno;
+                 p.uip = uip;
+                 p.tmno = tmno;
+                 p.cname = cname;
+                 p.ismaster = ismaster;
                  // The insert fills p.cmno for the copy, and the course-content copy that follows
                  // reads it. Exams (dtype 0) are copied under the new cmno, and dtypes 1 to 3 then
                  // point schedule, inning and course file groups at longval3, skipping values of 0
@@ -277,10 +276,9 @@ namespace GARVEDOR.Dao
                  base.Save("cm.cmcopy", p);
                  foreach (Data r in datas.Where(w => w.dtype == 0))
                  {
-                     CMEX p2 = new CMEX() { orgexno = r.intval, cmno = p.cmno };
-                     p2.uno = uno;
-                     p2.uip = uip;
-                     CMEX q = p2;
+                     CMEX q = new CMEX() { orgexno = r.intval, cmno = p.cmno };
+                     q.uno = uno;
+                     q.uip = uip;
                      base.Insert("cm.cmcopy.ex0", q);
                      base.Save("cm.cmcopy.ex", q);
                  }
