@@ -489,7 +489,7 @@ namespace GARVEDOR.Dao
                     {
                         continue;
                     }
-                    pcno = Convert.ToInt32(pci.pcno.Value);
+                    pcno = pci.pcno.Value;
                     userno = pci.userno.Value;
                     // First() throws if a userno from the input is missing from the user lookup,
                     // and that rolls back the whole batch.
@@ -530,7 +530,7 @@ namespace GARVEDOR.Dao
                     {
                         continue;
                     }
-                    cmno = Convert.ToInt32(pci.itemno);
+                    cmno = pci.itemno;
                     userno = pci.userno.Value;
                     Users user = users.Where(w => w.userno == userno).First();
                     Pay p = new Pay()
