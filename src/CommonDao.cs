@@ -363,9 +363,9 @@ namespace GARVEDOR.Dao
                     {
                         command.Parameters.AddWithValue("@logsite", log.logsite);
                         command.Parameters.AddWithValue("@uno", log.uno);
-                        command.Parameters.AddWithValue("@menuno", (log.menuno) == null ? (object)DBNull.Value : (int)log.menuno);
-                        command.Parameters.AddWithValue("@pno", (log.pno) == null ? (object)DBNull.Value : (int)log.pno);
-                        command.Parameters.AddWithValue("@loginfo", (log.loginfo) ?? "");
+                        command.Parameters.AddWithValue("@menuno", log.menuno == null ? (object)DBNull.Value : log.menuno);
+                        command.Parameters.AddWithValue("@pno", log.pno == null ? (object)DBNull.Value : log.pno);
+                        command.Parameters.AddWithValue("@loginfo", log.loginfo ?? "");
                         command.Parameters.AddWithValue("@uip", log.uip);
                         rt = await command.ExecuteNonQueryAsync();
                     }
